@@ -1001,8 +1001,7 @@ public class XBaseViewPlugin : MonoBehaviour
 
     /// <summary>
     /// Input is a JSON object with a "type" field. Null input, input without "type" and unknown
-    /// types are ignored, and parse errors are swallowed. A "pageDwellTime" message is accepted but
-    /// produces no report here.
+    /// types are ignored, and parse errors are swallowed.
     /// </summary>
     public void SumitReportData(string jsonFormatData)
     {
@@ -1036,6 +1035,7 @@ public class XBaseViewPlugin : MonoBehaviour
                     ReportPageVisitInfo(reportJsonData);
                     break;
                 case "pageDwellTime":
+                    ReportPageDwellTime(reportJsonData);
                     break;
                 case "loadErrorInfo":
                     ReportLoadErrorInfo(reportJsonData);
