@@ -1,6 +1,6 @@
-// Stand-in for the Java side's native browser, com.baidu.bbs.unityplugin.XBaseViewU3DPlugin: a
-// renderer, not rebuilt, that draws nothing. Each call that tells it something is added to told as
-// "name(arg,...)", and its getters answer from what earlier calls did.
+// Stand-in for the Java side's native browser plugin XBaseViewU3DPlugin: a renderer, not rebuilt,
+// that draws nothing. Each call that tells it something is added to told as "name(arg,...)", and
+// its getters answer from what earlier calls did.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
