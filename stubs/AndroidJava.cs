@@ -101,22 +101,14 @@ namespace UnityEngine
     /// </summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = javaInterface;
         }
 
         public virtual object Invoke(string methodName, object[] args)
         {
-            MethodInfo method = GetType().GetMethod(methodName
-                , BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method == null)
-            {
-                throw new MissingMethodException(GetType().FullName, methodName);
-            }
-            return method.Invoke(this, args);
+            return GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Invoke(this, args);
         }
     }
 }

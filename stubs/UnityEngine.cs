@@ -196,9 +196,9 @@ namespace UnityEngine
 
     public enum TextureFormat { ARGB32 }
 
-    public enum FilterMode { Point, Bilinear }
+    public enum FilterMode { Bilinear }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture : Object
     {

@@ -28,9 +28,8 @@ namespace com.baidu.bbs.unityplugin
             told.Add(name + "(" + string.Join(",", texts) + ")");
         }
 
-        private void Scroll(string name, float length)
+        private void Scroll(float length)
         {
-            Tell(name, length);
             mScrollOffset = Math.Max(0f, mScrollOffset + length);
         }
 
@@ -47,8 +46,15 @@ namespace com.baidu.bbs.unityplugin
                 , injectJSFilePath, configFilePath, gameObjectName);
         }
 
-        public void updateWebContentsTexture() { Tell("updateWebContentsTexture"); }
-        public void destroy() { Tell("destroy"); }
+        public void updateWebContentsTexture()
+        {
+            Tell("updateWebContentsTexture");
+        }
+
+        public void destroy()
+        {
+            Tell("destroy");
+        }
 
         public void load(string url)
         {
@@ -57,34 +63,138 @@ namespace com.baidu.bbs.unityplugin
             mLoadTime = DateTime.UtcNow;
         }
 
-        public void goBack() { Tell("goBack"); }
-        public void goForward() { Tell("goForward"); }
-        public void refresh() { Tell("refresh"); }
-        public void setWhetherEnableWebInteract(bool enableInteract) { Tell("setWhetherEnableWebInteract", enableInteract); }
-        public void setGazeEnterLeaveWebPage(float x, float y, bool enter) { Tell("setGazeEnterLeaveWebPage", x, y, enter); }
-        public void clickEvent(float x, float y) { Tell("clickEvent", x, y); }
-        public void genericMotionEvent(float x, float y) { Tell("genericMotionEvent", x, y); }
-        public void zoomBy(float delta) { Tell("zoomBy", delta); }
-        public void enableHighLight() { Tell("enableHighLight"); }
-        public void disableHighLight() { Tell("disableHighLight"); }
-        public void setDisplayAreaSize(int width, int height) { Tell("setDisplayAreaSize", width, height); }
-        public void enterWebMode(string mediaType) { Tell("enterWebMode", mediaType); }
-        public void exitWebMode(string mediaType) { Tell("exitWebMode", mediaType); }
-        public void setVideoVolume(double volume) { Tell("setVideoVolume", volume); }
+        public void goBack()
+        {
+            Tell("goBack");
+        }
 
-        public void pageUp(float length) { Scroll("pageUp", -length); }
-        public void pageDown(float length) { Scroll("pageDown", length); }
-        public void scrollBy(float length) { Scroll("scrollBy", length); }
-        public bool canScrollUp() { return mScrollOffset > 0f; }
-        public bool canScrollDown() { return mScrollOffset < pageLength; }
+        public void goForward()
+        {
+            Tell("goForward");
+        }
 
-        public void startVideo() { Play("startVideo", true); }
-        public void playWebVRVideo() { Play("playWebVRVideo", true); }
-        public void resumeMediaSession() { Play("resumeMediaSession", true); }
-        public void pauseVideo() { Play("pauseVideo", false); }
-        public void pauseWebVRVideo() { Play("pauseWebVRVideo", false); }
-        public void suspendMediaSession() { Play("suspendMediaSession", false); }
-        public bool isVideoPlaying() { return mIsVideoPlaying; }
+        public void refresh()
+        {
+            Tell("refresh");
+        }
+
+        public void setWhetherEnableWebInteract(bool enableInteract)
+        {
+            Tell("setWhetherEnableWebInteract", enableInteract);
+        }
+
+        public void setGazeEnterLeaveWebPage(float x, float y, bool enter)
+        {
+            Tell("setGazeEnterLeaveWebPage", x, y, enter);
+        }
+
+        public void clickEvent(float x, float y)
+        {
+            Tell("clickEvent", x, y);
+        }
+
+        public void genericMotionEvent(float x, float y)
+        {
+            Tell("genericMotionEvent", x, y);
+        }
+
+        public void zoomBy(float delta)
+        {
+            Tell("zoomBy", delta);
+        }
+
+        public void enableHighLight()
+        {
+            Tell("enableHighLight");
+        }
+
+        public void disableHighLight()
+        {
+            Tell("disableHighLight");
+        }
+
+        public void setDisplayAreaSize(int width, int height)
+        {
+            Tell("setDisplayAreaSize", width, height);
+        }
+
+        public void enterWebMode(string mediaType)
+        {
+            Tell("enterWebMode", mediaType);
+        }
+
+        public void exitWebMode(string mediaType)
+        {
+            Tell("exitWebMode", mediaType);
+        }
+
+        public void setVideoVolume(double volume)
+        {
+            Tell("setVideoVolume", volume);
+        }
+
+        public void pageUp(float length)
+        {
+            Tell("pageUp", length);
+            Scroll(-length);
+        }
+
+        public void pageDown(float length)
+        {
+            Tell("pageDown", length);
+            Scroll(length);
+        }
+
+        public void scrollBy(float length)
+        {
+            Tell("scrollBy", length);
+            Scroll(length);
+        }
+
+        public bool canScrollUp()
+        {
+            return mScrollOffset > 0f;
+        }
+
+        public bool canScrollDown()
+        {
+            return mScrollOffset < pageLength;
+        }
+
+        public void startVideo()
+        {
+            Play("startVideo", true);
+        }
+
+        public void playWebVRVideo()
+        {
+            Play("playWebVRVideo", true);
+        }
+
+        public void resumeMediaSession()
+        {
+            Play("resumeMediaSession", true);
+        }
+
+        public void pauseVideo()
+        {
+            Play("pauseVideo", false);
+        }
+
+        public void pauseWebVRVideo()
+        {
+            Play("pauseWebVRVideo", false);
+        }
+
+        public void suspendMediaSession()
+        {
+            Play("suspendMediaSession", false);
+        }
+
+        public bool isVideoPlaying()
+        {
+            return mIsVideoPlaying;
+        }
 
         public void seekVideoTo(int msec)
         {
@@ -92,8 +202,15 @@ namespace com.baidu.bbs.unityplugin
             mVideoPosition = msec;
         }
 
-        public int getVideoCurrentPosition() { return mVideoPosition; }
-        public int getVideoDuration() { return videoLength; }
+        public int getVideoCurrentPosition()
+        {
+            return mVideoPosition;
+        }
+
+        public int getVideoDuration()
+        {
+            return videoLength;
+        }
 
         public string getLastPageDwellTime()
         {

@@ -104,7 +104,7 @@ public class WebViewTests : IDisposable
         Assert.False(mPlugin.CanScrollUp());
         Assert.Equal(new[] { "setWhetherEnableWebInteract(True)", "setGazeEnterLeaveWebPage(0.5,0.25,False)"
             , "clickEvent(1,2)", "genericMotionEvent(3,4)", "zoomBy(1.5)", "enableHighLight()", "disableHighLight()"
-            , "pageDown(60)", "scrollBy(40)", "pageUp(-200)" }, ToldAfterInitialize());
+            , "pageDown(60)", "scrollBy(40)", "pageUp(200)" }, ToldAfterInitialize());
     }
 
     [Fact]
