@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Puts the shader for a media format mode ("NORMAL_3D_LR", "FULL_3D_LR", "NORMAL_3D_TB") on this
-/// object's material. XBaseViewPlugin calls Change with the web texture's size.
+/// Puts the shader for a media format mode ("NORMAL_3D_LR", "FULL_3D_LR", "NORMAL_3D_TB",
+/// "FULL_3D_TB") on this object's material. XBaseViewPlugin calls Change with the web texture's
+/// size.
 /// </summary>
 public class ChangeShader : MonoBehaviour
 {

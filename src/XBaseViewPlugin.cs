@@ -478,10 +478,11 @@ public class XBaseViewPlugin : MonoBehaviour
 
     private void UpdateWebTexture()
     {
-        if (CheckIfAndroid())
+        if (CheckIfAndroid() && mIsXBaseViewPluginInitialized)
         {
-            // The native side refreshes the texture it was given through GetNativeTextureID. This
-            // runs every frame, before the material check, whether or not any target is active.
+            // The native side refreshes the texture it was given through GetNativeTextureID. Once
+            // initialized, this runs every frame, before the material check, whether or not any
+            // target is active.
             mXBasePluginJavaObject.Call("updateWebContentsTexture");
             if (mTargetMaterial != null)
             {
@@ -587,6 +588,7 @@ public class XBaseViewPlugin : MonoBehaviour
             }
             catch (System.Exception ex)
             {
+                DebugWrapper.Log("XBaseViewPlugin initialize failed: " + ex);
             }
         }
     }
@@ -1329,7 +1331,7 @@ public class XBaseViewPlugin : MonoBehaviour
     /// <summary>
     /// Picks each active target's ChangeShader mode from the last detected format and passes the
     /// web texture's size. An empty or unrecognized format leaves the shaders unchanged. PANO_3D_LR
-    /// is sent as "FULL_3D_LR".
+    /// and PANO_3D_TB are sent as "FULL_3D_LR" and "FULL_3D_TB".
     /// </summary>
     private void changeAcitveShaerByMediaForamt()
     {
@@ -1361,7 +1363,7 @@ public class XBaseViewPlugin : MonoBehaviour
                     }
                     else if(mMediaFormat.Equals("PANO_3D_TB"))
                     {
-                        child.GetComponent<ChangeShader>().Change("NORMAL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
+                        child.GetComponent<ChangeShader>().Change("FULL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
                     }
                 }
             }

@@ -140,7 +140,7 @@ public class WebViewTests : IDisposable
     public void ShaderFollowsTheDetectedFormatUntilWebModeExits()
     {
         var modes = new Dictionary<string, string> { { "NORMAL_3D_LR", "NORMAL_3D_LR" }, { "PANO_3D_LR", "FULL_3D_LR" }
-            , { "NORMAL_3D_TB", "NORMAL_3D_TB" }, { "PANO_3D_TB", "NORMAL_3D_TB" } };
+            , { "NORMAL_3D_TB", "NORMAL_3D_TB" }, { "PANO_3D_TB", "FULL_3D_TB" } };
         foreach (var format in modes)
         {
             Native("OnDetectedWebPageMediaFormat", format.Key);
