@@ -275,12 +275,12 @@ public class XBaseVideoClient
     /// </summary>
     public int GetCurrentPosition()
     {
-        int videoCurretnPosition = -1;
+        int videoCurrentPosition = -1;
         if(m_XBaseView != null)
         {
-            videoCurretnPosition = m_XBaseView.GetVideoCurrentPosition();
+            videoCurrentPosition = m_XBaseView.GetVideoCurrentPosition();
         }
-        return videoCurretnPosition;
+        return videoCurrentPosition;
     }
 
     public void SeekTo(int msec)
@@ -307,7 +307,7 @@ public class XBaseVideoClient
         }
     }
 
-    public void OnDetectedWebPageMediaForamt(string mediaFormat)
+    public void OnDetectedWebPageMediaFormat(string mediaFormat)
     {
         if (eHandleDetectMediaFormat != null)
         {
@@ -499,7 +499,7 @@ public class XBaseViewPlugin : MonoBehaviour
                     {
                         child.GetComponent<MeshRenderer>().material.mainTexture = mWebContentsTexture;
                         Component changeShader = child.GetComponent<ChangeShader>();
-                        changeAcitveShaerByMediaForamt();
+                        ChangeActiveShaderByMediaFormat();
                     }
                 }
             }
@@ -564,13 +564,13 @@ public class XBaseViewPlugin : MonoBehaviour
         if (CheckIfAndroid())
         {
             AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject cunrrentActivityObject = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject currentActivityObject = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
             try
             {
                 // The argument order and types must match the Java initialize signature. The last
                 // argument is the GameObject name the native side addresses, and Start renames
                 // this object to it.
-                mXBasePluginJavaObject.Call("initialize", cunrrentActivityObject
+                mXBasePluginJavaObject.Call("initialize", currentActivityObject
                     , mWebContentsTexture.GetNativeTextureID()
                     , Screen.width
                     , Screen.height
@@ -1017,19 +1017,19 @@ public class XBaseViewPlugin : MonoBehaviour
             LitJson.JsonData reportJsonData = LitJson.JsonMapper.ToObject(jsonFormatData);
             // LitJson's JsonData implements IDictionary. Contains and the indexer need that view,
             // and a non-object value throws into the catch below.
-            System.Collections.IDictionary tmpReportJsonData = reportJsonData;
-            if (tmpReportJsonData == null || reportJsonData == null)
+            System.Collections.IDictionary reportData = reportJsonData;
+            if (reportData == null || reportJsonData == null)
             {
                 return;
             }
 
-            bool containsType = tmpReportJsonData.Contains("type");
+            bool containsType = reportData.Contains("type");
             if (!containsType)
             {
                 return;
             }
 
-            string typeVal = tmpReportJsonData["type"].ToString();
+            string typeVal = reportData["type"].ToString();
 
             switch (typeVal)
             {
@@ -1236,13 +1236,13 @@ public class XBaseViewPlugin : MonoBehaviour
 
         if (mXBaseVideoClient != null)
         {
-            mXBaseVideoClient.OnDetectedWebPageMediaForamt(mediaFormat);
+            mXBaseVideoClient.OnDetectedWebPageMediaFormat(mediaFormat);
         }
         else
         {
         }
 
-        changeAcitveShaerByMediaForamt();
+        ChangeActiveShaderByMediaFormat();
     }
 
     public void OnEnterWebMode(string mediaType)
@@ -1333,7 +1333,7 @@ public class XBaseViewPlugin : MonoBehaviour
     /// web texture's size. An empty or unrecognized format leaves the shaders unchanged. PANO_3D_LR
     /// and PANO_3D_TB are sent as "FULL_3D_LR" and "FULL_3D_TB".
     /// </summary>
-    private void changeAcitveShaerByMediaForamt()
+    private void ChangeActiveShaderByMediaFormat()
     {
         if (mTargetMaterial != null)
         {
