@@ -498,7 +498,6 @@ public class XBaseViewPlugin : MonoBehaviour
                     if (child.GetComponent<MeshRenderer>().material.mainTexture != mWebContentsTexture)
                     {
                         child.GetComponent<MeshRenderer>().material.mainTexture = mWebContentsTexture;
-                        Component changeShader = child.GetComponent<ChangeShader>();
                         ChangeActiveShaderByMediaFormat();
                     }
                 }
@@ -1018,13 +1017,12 @@ public class XBaseViewPlugin : MonoBehaviour
             // LitJson's JsonData implements IDictionary. Contains and the indexer need that view,
             // and a non-object value throws into the catch below.
             System.Collections.IDictionary reportData = reportJsonData;
-            if (reportData == null || reportJsonData == null)
+            if (reportData == null)
             {
                 return;
             }
 
-            bool containsType = reportData.Contains("type");
-            if (!containsType)
+            if (!reportData.Contains("type"))
             {
                 return;
             }
@@ -1046,7 +1044,7 @@ public class XBaseViewPlugin : MonoBehaviour
                     break;
             }
         }
-        catch (System.Exception ex)
+        catch (System.Exception)
         {
         }
     }
@@ -1070,7 +1068,7 @@ public class XBaseViewPlugin : MonoBehaviour
                 ReportWebScene.ReportLoadInfo(url, title, "1");
             }
         }
-        catch (System.SystemException ex)
+        catch (System.SystemException)
         {
         }
     }
@@ -1100,7 +1098,7 @@ public class XBaseViewPlugin : MonoBehaviour
                 // A non-numeric pageDwellTime throws FormatException, which the catch ends without
                 // reporting. A missing url stops the report, while a missing title is passed as
                 // null.
-                int pageDwellTime = int.Parse(reportData["pageDwellTime"].ToString()); ;
+                int pageDwellTime = int.Parse(reportData["pageDwellTime"].ToString());
                 string title = null;
                 if (reportData.Contains("title"))
                 {
@@ -1110,7 +1108,7 @@ public class XBaseViewPlugin : MonoBehaviour
                 ReportWebScene.ReportWebXbaseDuration(pageDwellTime,title, url);
             }
         }
-        catch (System.SystemException ex)
+        catch (System.SystemException)
         {
         }
     }
@@ -1149,7 +1147,7 @@ public class XBaseViewPlugin : MonoBehaviour
                 }
             }
         }
-        catch (System.SystemException ex)
+        catch (System.SystemException)
         {
         }
     }
@@ -1346,24 +1344,24 @@ public class XBaseViewPlugin : MonoBehaviour
                 }
 
                 // Objects without a ChangeShader component are skipped.
-                Component changeShader = child.GetComponent<ChangeShader>();
+                ChangeShader changeShader = child.GetComponent<ChangeShader>();
                 if (null != changeShader)
                 {
                     if (mMediaFormat.Equals("NORMAL_3D_LR"))
                     {
-                        child.GetComponent<ChangeShader>().Change("NORMAL_3D_LR", mWebContentsTexture.width, mWebContentsTexture.height);
+                        changeShader.Change("NORMAL_3D_LR", mWebContentsTexture.width, mWebContentsTexture.height);
                     }
                     else if (mMediaFormat.Equals("PANO_3D_LR"))
                     {
-                        child.GetComponent<ChangeShader>().Change("FULL_3D_LR", mWebContentsTexture.width, mWebContentsTexture.height);
+                        changeShader.Change("FULL_3D_LR", mWebContentsTexture.width, mWebContentsTexture.height);
                     }
                     else if (mMediaFormat.Equals("NORMAL_3D_TB"))
                     {
-                        child.GetComponent<ChangeShader>().Change("NORMAL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
+                        changeShader.Change("NORMAL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
                     }
                     else if(mMediaFormat.Equals("PANO_3D_TB"))
                     {
-                        child.GetComponent<ChangeShader>().Change("FULL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
+                        changeShader.Change("FULL_3D_TB", mWebContentsTexture.width, mWebContentsTexture.height);
                     }
                 }
             }
